@@ -1,0 +1,14 @@
+/*
+ * Chooses whether leaderboard results start from the top scores or around the player.
+ */
+namespace GooglePlayGames.BasicApi
+{
+  
+  public enum LeaderboardStart
+  {
+    
+    TopScores = 1,
+    
+    PlayerCentered = 2,
+  }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MoneyAnimation : MonoBehaviour
+{
+    public Animator animator;
+
+    public void MoreMoney()
+    {
+        animator.Play("moreMoney");
+    }
+}

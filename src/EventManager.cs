@@ -262,7 +262,7 @@ public class EventManager : MonoBehaviour {
 			do {
 				r = Random.Range (0, 4);
 			} while (fm.ClassSkill[r].cooldown == 0);
-			descriptionText.text = "You found interesting book about fighting. Your " + fm.ClassSkill[r] + " now needs 0.1 seconds less to recharge.";
+			descriptionText.text = "You found interesting book about fighting. Your " + fm.ClassSkill[r].name + " now needs 0.1 seconds less to recharge.";
 			fm.ClassSkill[r].cooldown -= 0.1f;
 		} else if (r == 1) {
 			descriptionText.text = "You found fascinating book about human body. Your max health increased by 2.";

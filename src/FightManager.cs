@@ -1,5 +1,3 @@
-using General;
-
 using System;
 using System.Collections.Generic;
 using System.Linq;

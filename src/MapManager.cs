@@ -724,7 +724,7 @@ public class MapManager : MonoBehaviour
         }
         else
         {
-            playerExpText.text = "Max lvl";
+            playerExpText.text = "MaxLVL";
         }
         depthText.text = "Depth: " + (Info.depth+1) + "/64";
     }

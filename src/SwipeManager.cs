@@ -24,7 +24,7 @@ public class SwipeManager : MonoBehaviour
 		{
 			PS = true;
 		}
-		resistance = PlayerPrefs.GetInt("SwipeResistance", 50);
+		resistance = PlayerPrefs.GetInt("SwipeResistance", 60);
 	}
 
 	// Update is called once per frame

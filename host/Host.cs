@@ -25,6 +25,11 @@ public static class Host
         ["mapLocations[0]"] = "Monster", ["mapLocations[1]"] = "Shop", ["mapLocations[2]"] = "Event",
         ["mapLocations[3]"] = "MonsterS", ["mapLocations[4]"] = "Boss",
     };
+    // The panel that holds each script's UI objects; the popup's own objects sit in the popup.
+    static Dictionary<string, string> panelOf = new Dictionary<string, string>
+    {
+        ["MapManager"] = "MapUI", ["FightManager"] = "FightUI", ["EventManager"] = "EventUI", ["ShopManager"] = "ShopUI",
+    };
     // Objects that a scene holds hidden until the scripts show them.
     static string[] hidden = { "warning", "alphaBlack", "flip[1]", "flip[3]", "skillPopUp" };
 
@@ -213,7 +218,9 @@ public static class Host
                     typeof(EventManager), typeof(RandomEnemy), typeof(SwipeManager));
                 Add("Canvas", typeof(GoToGameOverCanvas));
                 Object("Main Camera").AddComponent<Camera>();
-                foreach (var n in new[] { "Map", "Relics", "EnemyImage", "Ground", "Background", "DamageAnimated" }) Object(n);
+                foreach (var n in new[] { "EnemyImage", "Ground", "Background", "DamageAnimated" }) Object(n);
+                Object("Map").transform.SetParent(Object("MapUI").transform, false);
+                Object("Relics").transform.SetParent(Object("MapUI").transform, false);
                 Object("ShopUI").tag = "shopUI";
                 Add("moreMoney", typeof(MoneyAnimation));
                 Add("moreMoneyHeal", typeof(ShopHealAnimation));
@@ -236,6 +243,10 @@ public static class Host
             if (objects.TryGetValue(n, out var g)) g.SetActive(false);
         }
         foreach (var b in scripts) Call(b, "Awake");
+        foreach (var b in scripts)
+        {
+            if (started.Add(b)) Call(b, "Start");
+        }
     }
 
     /// <summary>A scene's UI object: one a name, with a Text, an Image, a Button and an Animator.</summary>
@@ -256,6 +267,7 @@ public static class Host
     static void Fill(MonoBehaviour b)
     {
         var data = Assets(b.GetType().Name);
+        panelOf.TryGetValue(b.GetType().Name, out var panel);
         foreach (var f in b.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
         {
             var t = f.FieldType;
@@ -267,12 +279,12 @@ public static class Host
             else if (t.IsArray && IsUi(t.GetElementType()))
             {
                 var array = (Array)f.GetValue(b) ?? Array.CreateInstance(t.GetElementType(), lengths[f.Name]);
-                for (int i = 0; i < array.Length; i++) array.SetValue(Ui(f.Name + "[" + i + "]", t.GetElementType()), i);
+                for (int i = 0; i < array.Length; i++) array.SetValue(Ui(f.Name + "[" + i + "]", t.GetElementType(), panel), i);
                 f.SetValue(b, array);
             }
             else if (IsUi(t))
             {
-                f.SetValue(b, Ui(f.Name, t));
+                f.SetValue(b, Ui(f.Name, t, f.Name.Equals("popUpUI", StringComparison.OrdinalIgnoreCase) ? null : f.Name.StartsWith("pop") ? "PopUpUI" : panel));
                 if (t == typeof(GameObject) && !prefabs.ContainsKey(f.Name) && !panels.Contains(objects[f.Name])) panels.Add(objects[f.Name]);
             }
         }
@@ -280,11 +292,12 @@ public static class Host
 
     static bool IsUi(Type t) => new[] { typeof(GameObject), typeof(Text), typeof(Image), typeof(Button), typeof(Slider), typeof(Animator), typeof(Sprite) }.Contains(t);
 
-    static object Ui(string name, Type t)
+    static object Ui(string name, Type t, string panel)
     {
         if (t == typeof(Sprite)) return new Sprite { name = name };
         if (prefabs.TryGetValue(name, out var room)) return Prefab(name, room);
         var g = Object(name);
+        if (panel != null && g.transform.parent == null && !panel.Equals(name, StringComparison.OrdinalIgnoreCase)) g.transform.SetParent(Object(panel).transform, false);
         if (t == typeof(GameObject)) return g;
         return g.components.FirstOrDefault(c => c.GetType() == t) ?? g.AddComponent(t);
     }
@@ -332,7 +345,7 @@ public static class Host
         {
             Console.WriteLine("map: " + string.Join(" | ", row.Select(g => g.GetComponent<Text>().text)));
         }
-        Console.WriteLine("panels: " + string.Join(", ", panels.Where(p => p.activeSelf).Select(p => p.name)));
+        Console.WriteLine("panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
         Console.WriteLine("animators: " + string.Join(", ", active.Select(g => g.GetComponent<Animator>()).Where(a => a?.state != null).Select(a => a.gameObject.name + " " + a.state)));
     }
 }

@@ -108,7 +108,7 @@ public static class Host
         Frame();
     }
 
-    /// <summary>A mouse drag of that length over four frames, then the release.</summary>
+    /// <summary>A mouse drag of that length over four frames, the release, and a frame for the scripts to answer.</summary>
     static void Swipe(string direction, float length)
     {
         var d = direction == "left" ? Vector2.left : direction == "right" ? Vector2.right : direction == "up" ? Vector2.up : new Vector2(0, -1);
@@ -122,6 +122,7 @@ public static class Host
         }
         Input.mouseHeld = false;
         Input.mouseUp = true;
+        Frame();
         Frame();
     }
 

@@ -55,12 +55,37 @@ public abstract class Fresh : IDisposable
     protected static void NewRun(int hero = 0, int seed = 1)
     {
         UnityEngine.Random.InitState(seed);
-        Start("call MenuManager.PreGame", "call PreGameManager.SetHero " + hero, "call PreGameManager.StartGameCheck", "wait 0.1", "click popClose");
+        Start("call MenuManager.PreGame", "call PreGameManager.SetHero " + hero, "call PreGameManager.StartGameCheck", "click popClose");
+    }
+
+    /// <summary>Starts a fight with an enemy of that type, as a chosen room or an event does.</summary>
+    protected static FightManager Fight(string type)
+    {
+        Run("call FightManager.StartFight " + type);
+        return Script<FightManager>();
+    }
+
+    /// <summary>Fires the named event, as EventManager.LoadEvent does once it has chosen it.</summary>
+    protected static EventManager FireEvent(string name)
+    {
+        var em = Script<EventManager>();
+        Run("call UIManager.LoadEventUI");
+        em.eventToFire = em.allEventsBasic.Concat(em.allEventsCondition).Single(e => e.name == name);
+        Run("call EventManager.LoadData", "call EventManager.LoadButtons");
+        return em;
     }
 
     protected static T Script<T>() where T : MonoBehaviour => Host.Script<T>();
 
-    protected static string TextOf(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    protected static GameObject Find(string name) => GameObject.Find(name);
+
+    protected static string TextOf(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
+
+    protected static bool Active(string name) => GameObject.live.Any(g => g.name == name && g.activeInHierarchy);
+
+    protected static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+    protected static string Played(string name) => Find(name).GetComponent<Animator>().state;
 
     public void Dispose()
     {

@@ -85,6 +85,8 @@ public abstract class Fresh : IDisposable
 
     protected static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 
+    protected static void SetField(object o, string name, object value) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+
     protected static string Played(string name) => Find(name).GetComponent<Animator>().state;
 
     public void Dispose()

@@ -79,7 +79,8 @@ public abstract class Fresh : IDisposable
 
     protected static GameObject Find(string name) => GameObject.Find(name);
 
-    protected static string TextOf(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    /// <summary>The text of the scene's object of that name, shown or not.</summary>
+    protected static string TextOf(string name) => GameObject.live.First(g => g.name == name && !g.destroyed).GetComponent<UnityEngine.UI.Text>().text;
 
     protected static bool Active(string name) => GameObject.live.Any(g => g.name == name && g.activeInHierarchy);
 

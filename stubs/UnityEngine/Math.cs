@@ -76,7 +76,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
         public static float value => (float)rng.NextDouble();
     }
 }

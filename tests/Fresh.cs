@@ -58,6 +58,15 @@ public abstract class Fresh : IDisposable
         Start("call MenuManager.PreGame", "call PreGameManager.SetHero " + hero, "call PreGameManager.StartGameCheck", "click popClose");
     }
 
+    /// <summary>The GameOver scene after a won run of the hero with that score.</summary>
+    protected static void WonGameOver(int hero, bool hardmode, params int[] score)
+    {
+        Start();
+        Info.gameResult = 1; Info.Hero = hero; Info.hardmode = hardmode; Info.score = score;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("GameOver");
+        Host.Frame();
+    }
+
     /// <summary>Starts a fight with an enemy of that type, as a chosen room or an event does.</summary>
     protected static FightManager Fight(string type)
     {

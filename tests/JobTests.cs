@@ -2,7 +2,6 @@
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -304,11 +303,7 @@ public class JobTests : Fresh
     [Fact]
     public void GameOverWonScoresTheRunAndReportsIt()
     {
-        Start();
-        Info.gameResult = 1; Info.Hero = 0; Info.hardmode = true;
-        Info.score = new[] { 10, 20, 30, 40, 2 };
-        SceneManager.LoadScene("GameOver");
-        Host.Frame();
+        WonGameOver(0, true, 10, 20, 30, 40, 2);
         Assert.Equal("Gold: 10 x 1\nHP: 20 x 3\nMaxHP: 30 x 2\nMaxEN: 40 x 2\nKarma: 2 x 5\nHard: Score x 2\nFinal score: 440", TextOf("gameOvertext"));
         Assert.Equal("wonImage", Find("gameResultImage").GetComponent<Image>().sprite.name);
         Assert.Equal(440, PlayGamesPlatform.Instance.bestScores["LEADERBOARD_GOURMET_ID"]);

@@ -3,7 +3,6 @@
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -224,11 +223,7 @@ public class RuleTests : Fresh
     [Fact]
     public void ScoreWithoutHardModeGoesToTheHerosLeaderboard()
     {
-        Start();
-        Info.gameResult = 1; Info.Hero = 2; Info.hardmode = false;
-        Info.score = new[] { 1, 2, 3, 4, 5 };
-        SceneManager.LoadScene("GameOver");
-        Host.Frame();
+        WonGameOver(2, false, 1, 2, 3, 4, 5);
         Assert.EndsWith("Karma: 5 x 5\nFinal score: " + (1 + 6 + 6 + 8 + 25), TextOf("gameOvertext"));
         Assert.Equal(46, PlayGamesPlatform.Instance.bestScores["LEADERBOARD_APPRENTICE_ID"]);
     }

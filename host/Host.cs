@@ -281,6 +281,7 @@ public static class Host
             {
                 var array = (Array)f.GetValue(b) ?? Array.CreateInstance(t.GetElementType(), lengths[f.Name]);
                 for (int i = 0; i < array.Length; i++) array.SetValue(Ui(f.Name + "[" + i + "]", t.GetElementType(), panel), i);
+                if (t == typeof(GameObject[]) && f.Name != "mapLocations") panels.AddRange(array.Cast<GameObject>().Except(panels));
                 f.SetValue(b, array);
             }
             else if (IsUi(t))

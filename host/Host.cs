@@ -130,10 +130,7 @@ public static class Host
     {
         Time.frameCount++;
         var scripts = GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
-        foreach (var b in scripts)
-        {
-            if (started.Add(b)) Call(b, "Start");
-        }
+        StartNew(scripts);
         foreach (var b in scripts) Call(b, "FixedUpdate");
         foreach (var b in scripts) Call(b, "Update");
         try
@@ -244,6 +241,12 @@ public static class Host
             if (objects.TryGetValue(n, out var g)) g.SetActive(false);
         }
         foreach (var b in scripts) Call(b, "Awake");
+        StartNew(scripts);
+    }
+
+    /// <summary>Start, once, for each script that has not started yet.</summary>
+    static void StartNew(List<MonoBehaviour> scripts)
+    {
         foreach (var b in scripts)
         {
             if (started.Add(b)) Call(b, "Start");

@@ -352,6 +352,8 @@ public class JobTests : Fresh
         NewRun();
         var fm = Fight("Common");
         int health = fm.enemyHealth;
+        Run("swipe right 55");
+        Assert.Equal(health, fm.enemyHealth);
         Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
         Host.Frame();
         Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(40, -150) } };

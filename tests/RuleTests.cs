@@ -58,19 +58,6 @@ public class RuleTests : Fresh
     }
 
     [Fact]
-    public void ReleaseSwipesNeedTheResistanceToo()
-    {
-        PlayerPrefs.SetString("SwipeType", "PSR");
-        NewRun();
-        var fm = Fight("Common");
-        int health = fm.enemyHealth;
-        Run("swipe right 55");
-        Assert.Equal(health, fm.enemyHealth);
-        Run("swipe right");
-        Assert.True(fm.enemyHealth < health);
-    }
-
-    [Fact]
     public void DataHoldsTheNamesTheCodeComparesAndCoversEveryDepth()
     {
         Start("call MenuManager.PreGame");

@@ -30,6 +30,8 @@ public static class Host
     {
         ["MapManager"] = "MapUI", ["FightManager"] = "FightUI", ["EventManager"] = "EventUI", ["ShopManager"] = "ShopUI",
     };
+    // Each event option's text and button sit inside its dis[i], which shows and hides the option.
+    static string[] inOption = { "eventOptions", "btn" };
     // Objects that a scene holds hidden until the scripts show them.
     static string[] hidden = { "warning", "alphaBlack", "flip[1]", "flip[3]", "skillPopUp" };
 
@@ -58,6 +60,7 @@ public static class Host
             ["FadeOut"] = "LoadLevel", ["StartFight"] = "SetFightTrue", ["Attack"] = "EnemyAttack", ["Dead"] = "EnemyDied",
             ["Death"] = "GoToGameOver", ["FadeOutOfGame"] = "GoToGameOver", ["MonkLight"] = "Monk", ["TimeTravel"] = "TimeTravel",
         };
+        Animator.showText = new HashSet<string> { "moreMoney", "ErrText" };
         SceneManager.LoadScene("Menu");
         Switch();
     }
@@ -172,13 +175,14 @@ public static class Host
 
     public static T Script<T>() where T : MonoBehaviour => (T)Script(typeof(T).Name);
 
-    /// <summary>Makes a scene switch that was asked for: all but the kept objects go.</summary>
+    /// <summary>Makes a scene switch that was asked for: all but the kept objects are destroyed.</summary>
     static void Switch()
     {
         var scene = SceneManager.requested;
         if (scene == null) return;
         SceneManager.requested = null;
-        GameObject.live.RemoveAll(g => !g.kept);
+        foreach (var g in GameObject.live.Where(g => !g.kept)) UnityEngine.Object.Destroy(g);
+        GameObject.live.RemoveAll(g => g.destroyed);
         Console.WriteLine("[scene] " + scene);
         Build(scene);
     }
@@ -254,11 +258,11 @@ public static class Host
     }
 
     /// <summary>A scene's UI object: one a name, with a Text, an Image, a Button and an Animator.</summary>
-    static GameObject Object(string name)
+    static GameObject Object(string name, string key = null)
     {
-        if (!objects.TryGetValue(name, out var g))
+        if (!objects.TryGetValue(key ?? name, out var g))
         {
-            g = objects[name] = new GameObject(name);
+            g = objects[key ?? name] = new GameObject(name);
             g.AddComponent<Text>();
             g.AddComponent<Image>();
             g.AddComponent<Button>();
@@ -283,7 +287,10 @@ public static class Host
             else if (t.IsArray && IsUi(t.GetElementType()))
             {
                 var array = (Array)f.GetValue(b) ?? Array.CreateInstance(t.GetElementType(), lengths[f.Name]);
-                for (int i = 0; i < array.Length; i++) array.SetValue(Ui(f.Name + "[" + i + "]", t.GetElementType(), panel), i);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    array.SetValue(Ui(f.Name + "[" + i + "]", t.GetElementType(), b is EventManager && inOption.Contains(f.Name) ? "dis[" + i + "]" : panel), i);
+                }
                 if (t == typeof(GameObject[]) && f.Name != "mapLocations") panels.AddRange(array.Cast<GameObject>().Except(panels));
                 f.SetValue(b, array);
             }
@@ -302,6 +309,8 @@ public static class Host
         if (t == typeof(Sprite)) return new Sprite { name = name };
         if (prefabs.TryGetValue(name, out var room)) return Prefab(name, room);
         var g = Object(name);
+        // One name in two panels (the map's and the shop's playerGold) is two objects.
+        if (panel != null && g.transform.parent != null && g.transform.parent != Object(panel).transform) g = Object(name, panel + "." + name);
         if (panel != null && g.transform.parent == null && !panel.Equals(name, StringComparison.OrdinalIgnoreCase)) g.transform.SetParent(Object(panel).transform, false);
         if (t == typeof(GameObject)) return g;
         return g.components.FirstOrDefault(c => c.GetType() == t) ?? g.AddComponent(t);

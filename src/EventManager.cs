@@ -578,6 +578,7 @@ public class EventManager : MonoBehaviour {
 				descriptionText.text += "Ankh used itself saving your life!";
 				anime.Play ("Heal");
 			} else {
+				Info.gameResult = 0;
 				GameObject.Find ("Canvas").GetComponent<Animator> ().Play ("Death");
 
 				SaveLoad.DeleteData (Info.Hero);

@@ -130,7 +130,7 @@ public class FightManager : MonoBehaviour {
         blockingPower = Info.lvlUpgrades[0];
         shieldBashDelay = Info.lvlUpgrades[1];
         betterDodge = Convert.ToBoolean(Info.lvlUpgrades[2]);
-        smokeDuration = Info.lvlUpgrades[3];
+        smokeDuration = Info.lvlUpgrades[3] / 10f;
         explosionMax = Info.lvlUpgrades[4];
         betterBarrier = Convert.ToBoolean(Info.lvlUpgrades[5]);
         betterTimebend = Convert.ToBoolean(Info.lvlUpgrades[6]);

@@ -29,7 +29,7 @@ public static class Info
 	public static int playerExp;
 	public static int playerExpReq;
 	public static int[] lvlUp = new int[7];
-	public static int[] lvlUpgrades //Skill Upgrades [6]  0:blocking 1:shieldbash 2: dodge 3:smoke 4:explosion 5: barrier 6: timebend
+	public static int[] lvlUpgrades //Skill Upgrades [6]  0:blocking 1:shieldbash 2: dodge 3:smoke (tenths) 4:explosion 5: barrier 6: timebend
 	{
 		get{ return lvlUp; }
 		set{ lvlUp = value; }

@@ -306,7 +306,7 @@ public class PreGameManager : MonoBehaviour
         Info.lvlUpgrades[0] = 2;    //hp
         Info.lvlUpgrades[1] = 1;    //en
         Info.lvlUpgrades[2] = 0;    //enrate
-        Info.lvlUpgrades[3] = 2;    //dmg
+        Info.lvlUpgrades[3] = 20;    //dmg
         Info.lvlUpgrades[4] = 3;    //cd
         Info.lvlUpgrades[5] = 0;    //dmg %
         Info.lvlUpgrades[6] = 0;    //block

@@ -98,7 +98,7 @@ public class UIManager : MonoBehaviour
 		Info.lvlUpgrades [0] = fm.blockingPower;
 		Info.lvlUpgrades [1] = fm.shieldBashDelay;
 		Info.lvlUpgrades [2] = Convert.ToInt32(fm.betterDodge);
-		Info.lvlUpgrades [3] = Mathf.RoundToInt(fm.smokeDuration);
+		Info.lvlUpgrades [3] = Mathf.RoundToInt(fm.smokeDuration * 10);
 		Info.lvlUpgrades [4] = fm.explosionMax;
 		Info.lvlUpgrades [5] = Convert.ToInt32(fm.betterBarrier);
 		Info.lvlUpgrades [6] = Convert.ToInt32(fm.betterTimebend);

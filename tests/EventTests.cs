@@ -300,6 +300,7 @@ public class EventTests : Fresh
     {
         RunWith("3/50/50/0");
         SaveLoad.SaveData(0);
+        Info.gameResult = 1;
         FireEvent(name);
         Random.InitState(seed);
         Press(0);

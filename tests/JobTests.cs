@@ -102,6 +102,9 @@ public class JobTests : Fresh
         Run("call PreGameManager.SetHero 1", "call PreGameManager.StartGame");
         var sm = Script<ShopManager>();
         sm.AddRelicToFM(sm.allRelics[3]);
+        Script<MapManager>().playerLvl = 3;
+        Info.playerExp = Info.playerExpReq;
+        Run("click popClose", "call UIManager.LoadMapUI", "click popClose", "click skillUpgradeButton[1]");
         Script<FightManager>().playerHealth = 41;
         Script<FightManager>().ClassSkill[0].damage = 9;
         Info.playerGold = 33;
@@ -118,7 +121,7 @@ public class JobTests : Fresh
         Assert.Equal(9, fm.ClassSkill[0].damage);
         Assert.Equal("Smoke Bomb", fm.ClassSkill[2].name);
         Assert.Equal(new[] { Script<ShopManager>().allRelics[3] }, Script<ShopManager>().playerRelicList);
-        Assert.Equal(2f, fm.smokeDuration);
+        Assert.Equal(2.5f, fm.smokeDuration);
     }
 
     [Fact]
@@ -239,6 +242,7 @@ public class JobTests : Fresh
         Run("call ShopManager.HealMaxButton");
         Assert.Equal(43, Script<FightManager>().playerHealth);
         Assert.Equal(0, Info.playerGold);
+        Assert.Equal("Gold: 0", Find("playerGold").GetComponent<Text>().text);
         Run("call ShopManager.HealOneButton");
         Assert.Equal("You need more money", TextOf("moreMoneyHeal"));
         Run("call UIManager.ViewMapFromShop");
@@ -247,6 +251,8 @@ public class JobTests : Fresh
         Assert.True(Active("ShopUI") && !Active("MapUI"));
         Run("call ShopManager.LeaveShop");
         Assert.True(Active("MapUI") && !Active("ShopUI"));
+        Run("call UIManager.LoadShopUI", "call ShopManager.HealOneButton");
+        Assert.True(Find("moreMoneyHeal").GetComponent<Text>().enabled);
     }
 
     [Fact]
@@ -262,6 +268,7 @@ public class JobTests : Fresh
         Run("click btn[0]");
         Assert.Contains(TextOf("descriptionText"), new[] { "You found 16 gold coins!", "You couldn't find anything." });
         Assert.Equal("Leave. [Leave]", TextOf("eventOptions[0]"));
+        Assert.False(Active("eventOptions[1]") || Active("btn[1]") || Active("btn[2]"));
         Run("click btn[0]");
         Assert.True(Active("MapUI") && !Active("EventUI"));
     }

@@ -15,6 +15,8 @@ namespace UnityEngine
     {
         /// <summary>State, trigger or bool name to the method that its clip's animation event calls.</summary>
         public static Dictionary<string, string> events = new Dictionary<string, string>();
+        /// <summary>States whose clip turns its object's Text on as it plays.</summary>
+        public static HashSet<string> showText = new HashSet<string>();
         static List<(Animator animator, string key, int frame)> pending = new List<(Animator, string, int)>();
 
         public string state;
@@ -24,6 +26,7 @@ namespace UnityEngine
         public void Play(string stateName)
         {
             state = stateName;
+            if (showText.Contains(stateName)) GetComponent<UI.Text>().enabled = true;
             Queue(stateName);
         }
 

@@ -79,7 +79,7 @@ public class EventManager : MonoBehaviour {
 		SumOfLOI = 0;
 		for (int i = 0; i < validEvents.Count (); i++) {
 			loi += validEvents[i].loi;
-			if (r <= loi) {
+			if (r < loi) {
 				eventToFire = validEvents[i];
 				if (eventToFire.id >= 0) {
 					Info.eventsFired[eventToFire.id] = true;

@@ -745,7 +745,7 @@ public class FightManager : MonoBehaviour {
 
         if (tentacleCounter == 0) {
             if (eT == "Boss") {
-                GameObject.Find("Main Camera").GetComponent<Camera>().backgroundColor = new Color(242, 242, 242);
+                GameObject.Find("Main Camera").GetComponent<Camera>().backgroundColor = new Color32(242, 242, 242, 255);
                 Info.gameResult = 1;
                 if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Tooth") != null) { GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BOSS_WITH_TOOTH"); }
                 GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BOSS_DEFEATED");
@@ -782,8 +782,8 @@ public class FightManager : MonoBehaviour {
                 playerHealthMax += 2;
                 playerEnergyMax += 2;
                 popText.text += "+ 2 maxHP and maxEN!" + "\n";
-                if (UnityEngine.Random.Range(0, 5) == 0) {
-                    ChooseRandomRelic(); shopm.AddRelicToFM(randomRelic);
+                if (UnityEngine.Random.Range(0, 5) == 0 && ChooseRandomRelic()) {
+                    shopm.AddRelicToFM(randomRelic);
                     popText.text += "+ " + randomRelic.name + " [Relic]." + "\n";
                 } else {
                     gold = UnityEngine.Random.Range(22, 31);
@@ -830,8 +830,10 @@ public class FightManager : MonoBehaviour {
                 gold = 120;
                 popText.text += "Octogod has been defeated, Acid from his insides destroyed most tresures." + "\n";
                 exp = 4;
-                ChooseRandomRelic(); shopm.AddRelicToFM(randomRelic);
-                popText.text += "+ " + randomRelic.name + " [Relic]." + "\n";
+                if (ChooseRandomRelic()) {
+                    shopm.AddRelicToFM(randomRelic);
+                    popText.text += "+ " + randomRelic.name + " [Relic]." + "\n";
+                }
                 break;
             case "Mimic":
                 GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_MIMIC");
@@ -1031,10 +1033,13 @@ public class FightManager : MonoBehaviour {
             alertText.text += str;
         }
     }
-    void ChooseRandomRelic() {
+    bool ChooseRandomRelic() {
+        Func<Relic, bool> taken = r => shopm.playerRelicList.Contains(r) || (((r.firstSegment - 1) * 16) >= Info.depth || (r.lastSegment * 16) <= Info.depth);
+        if (shopm.allRelics.Skip(2).Take(shopm.allRelics.Length - 4).All(taken)) return false;
         do {
             int rand = UnityEngine.Random.Range(2, shopm.allRelics.Length - 2);
             randomRelic = shopm.allRelics[rand];
-        } while (shopm.playerRelicList.Contains(randomRelic) || (((randomRelic.firstSegment - 1) * 16) >= Info.depth || (randomRelic.lastSegment * 16) <= Info.depth));
+        } while (taken(randomRelic));
+        return true;
     }
 }

@@ -233,6 +233,9 @@ public class MapManager : MonoBehaviour
         {
             LevelUp();
             popUpUI.SetActive(true);
+            popClose.SetActive(true);
+            popRight.SetActive(false);
+            popLeft.SetActive(false);
             if (playerLvl == 5)
             {
                 playerExpText.text = "MaxLVL";

@@ -39,7 +39,7 @@ public class RandomEnemy : MonoBehaviour
 				}
 			}
 			en = validEnemy [UnityEngine.Random.Range(0, validEnemy.Count)];
-			while (en == lastCommon)
+			while (en == lastCommon && validEnemy.Count > 1)
 			{
 				en = validEnemy [UnityEngine.Random.Range(0, validEnemy.Count)];
 			}
@@ -55,7 +55,7 @@ public class RandomEnemy : MonoBehaviour
 				}
 			}
 			en = validEnemy [UnityEngine.Random.Range(0, validEnemy.Count)];
-			while (en == lastUnique)
+			while (en == lastUnique && validEnemy.Count > 1)
 			{
 				en = validEnemy [UnityEngine.Random.Range(0, validEnemy.Count)];
 			}

@@ -62,6 +62,7 @@ public class UIManager : MonoBehaviour
 		sm.moreMoneyHeal.GetComponent<Text>().enabled = false;
 		ShopUI.SetActive (false);
 		MapUI.SetActive (true);
+		mainText.text = "Map";
 		mm.DrawRelics ();
 		mm.SetPlayerStuff();
 		mm.RefreshSkills();
@@ -77,6 +78,7 @@ public class UIManager : MonoBehaviour
 		MapUI.SetActive (false);
 		PopUpUI.SetActive (false);
 		ShopUI.SetActive (true);
+		mainText.text = "Shop";
 	}
 	public void LoadScenes(string s)
 	{

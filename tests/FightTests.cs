@@ -38,6 +38,11 @@ public class FightTests : Fresh
                 }
             }
         }
+        re.commonArray = re.commonArray.Take(1).ToArray();
+        re.uniqueArray = re.uniqueArray.Take(1).ToArray();
+        Info.depth = 1;
+        Assert.Same(re.GetEnemy("Common"), re.GetEnemy("Common"));
+        Assert.Same(re.GetEnemy("Unique"), re.GetEnemy("Unique"));
         Assert.Equal(new[] { 0, 0, 1, 1, 2 }, new[] { 16, 19, 20, 39, 40 }.Select(d => { Info.depth = d; return System.Array.IndexOf(re.miniBossArray, re.GetEnemy("MiniBoss")); }));
         Assert.Equal("Guardian", re.GetEnemy("Boss").name);
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, new[] { "EventRedEyes", "EventToC", "EventCult", "EventOctopus", "Octogod", "Mimic", "EventDarkness" }
@@ -286,6 +291,24 @@ public class FightTests : Fresh
         Assert.Equal(120, Info.playerGold);
         Assert.Single(Script<ShopManager>().playerRelicList);
         Assert.Contains("ACHIEVEMENT_ID_OCTOGOD", GooglePlayGames.PlayGamesPlatform.Instance.achievements);
+    }
+
+    [Fact]
+    public void UniqueLootDropsNoRelicOnceNoneIsLeft()
+    {
+        NewRun();
+        Info.depth = 40;
+        var owned = Script<ShopManager>().playerRelicList;
+        owned.AddRange(Script<ShopManager>().allRelics.Where(r => r.firstSegment <= 3 && r.lastSegment >= 3));
+        for (int seed = 0; seed < 5; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            var fm = Fight("Unique");
+            fm.enemyHealth = 1;
+            Run("swipe right");
+            Assert.Equal("Loot", TextOf("popLogo"));
+            Assert.DoesNotContain("[Relic]", TextOf("popText"));
+        }
     }
 
     [Fact]

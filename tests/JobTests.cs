@@ -197,9 +197,14 @@ public class JobTests : Fresh
     public void LevelUpShowsTheGainsAndRankAndAnUpgradeChangesTheSkill()
     {
         NewRun();
+        var sm = Script<ShopManager>();
+        sm.AddRelicToFM(sm.allRelics[2]);
+        Run("call MapManager.viewRelicDesc 0", "click popRight");
         Info.playerExp = 10;
         Run("call UIManager.LoadMapUI");
         Assert.Equal("Level Up!", TextOf("popLogo"));
+        Assert.True(Active("popClose"));
+        Assert.False(Active("popLeft") || Active("popRight"));
         Assert.Equal("+ 4 maxHP!\n+ 2 maxEN!\n+ shinier shield\n", TextOf("popText"));
         Assert.Equal("Rank: City Guard", TextOf("playerLvlText"));
         Assert.Equal(54, Script<FightManager>().playerHealthMax);

@@ -52,7 +52,7 @@ public class FightManager : MonoBehaviour {
     public bool betterTimebend;
 
     #region Enemy
-    private Enemy en; //wrog to bie¿¹cy enemy
+    private Enemy en; //wrog to bieżący enemy
     public Text enemyName;
     public Image enemyImg;
     public Text TimerText;
@@ -69,7 +69,7 @@ public class FightManager : MonoBehaviour {
     public float enemyInterval;
 
     #region enemy Properties
-    public bool doubleattack; // do potworów które atakuj¹ dwa razy w rz¹dzie
+    public bool doubleattack; // do potworów które atakują dwa razy w rządzie
     public bool phantomDodge; // do unikania ataków Phantom'a
     public int tentacleCounter;
     #endregion
@@ -93,7 +93,7 @@ public class FightManager : MonoBehaviour {
     #endregion
 
     #region RelicHandling
-    public int[] theBatteryStacks = { 0, 0, 0, 0 }; //do theBattery, iloœæ ataków
+    public int[] theBatteryStacks = { 0, 0, 0, 0 }; //do theBattery, ilość ataków
     public int crimsonRingCounter;
     public int blueDiodeCounter = 3;
     public bool[] doubleEdgedSword = new bool[2]; //do Double Edged Sword
@@ -110,7 +110,7 @@ public class FightManager : MonoBehaviour {
     #region Animations
     public GameObject shield;
     public GameObject skillAnimation; // 1m atak
-    public GameObject skillAnimationBig; //np coœ co wychodzi na po³owê ekranu
+    public GameObject skillAnimationBig; //np coś co wychodzi na połowę ekranu
     #endregion
     #region Awake&Start
     void Awake() {
@@ -135,7 +135,7 @@ public class FightManager : MonoBehaviour {
         betterBarrier = Convert.ToBoolean(Info.lvlUpgrades[5]);
         betterTimebend = Convert.ToBoolean(Info.lvlUpgrades[6]);
 
-        energyPerCycle = Info.enPerCycle; //za³o¿enie 1.
+        energyPerCycle = Info.enPerCycle; //założenie 1.
 
         smokeTimer = 0;
         tentacleCounter = 0;
@@ -153,7 +153,7 @@ public class FightManager : MonoBehaviour {
         PrepareEnemy();
         alertText.text = "";
 
-        //dla gostka z oœmiornicami
+        //dla gostka z ośmiornicami
         if(tentacleCounter < 2 && ((Enemy)en).name !="Octogod") {
             ResetAll();
             SetPlayer();
@@ -273,7 +273,7 @@ public class FightManager : MonoBehaviour {
         }
     }
 
-    void SkillCooldown(int x) { //wszystko indywidualnie, zeby by³ sens ze stacków itp.
+    void SkillCooldown(int x) { //wszystko indywidualnie, zeby był sens ze stacków itp.
         if (SkillCD[x] <= 0f) {
             SkillText[x].text = "Ready";
             if (ClassSkill[x].energyCost <= playerEnergy) {
@@ -291,7 +291,7 @@ public class FightManager : MonoBehaviour {
         }
     }
 
-    public void EnemyAttack() {//Jako metoda, by animatorek móg³ podaæ dmg
+    public void EnemyAttack() {//Jako metoda, by animatorek mógł podać dmg
         gameObject.GetComponent<Animator>().SetBool("Attack", false);
         if (isFighting) {
             if (isDodging) {
@@ -344,7 +344,7 @@ public class FightManager : MonoBehaviour {
                 #region special enemy timers
                 if (en.power == "doubleAttack" && !doubleattack || ((Enemy)en).name == "Frost Troll" && !doubleattack) {
                     enemyTimer = 0.5f; //ustaw krótki czas
-                    doubleattack = !doubleattack; //i odwróc wartoœæ
+                    doubleattack = !doubleattack; //i odwróc wartość
                 } else { doubleattack = !doubleattack; }
                 #endregion
             }
@@ -353,7 +353,7 @@ public class FightManager : MonoBehaviour {
 
     public void EnemyAttackAttack(int dmg, int reduced = 0) {
 
-        #region Relic Power Module //przed u¿yciem dmg
+        #region Relic Power Module //przed użyciem dmg
         if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Double Edged Sword") != null) {
             if (!doubleEdgedSword[0]) { doubleEdgedSword[0] = true; Alert("Enraged![You]", Color.red); }
             if (doubleEdgedSword[1]) { dmg *= 2; doubleEdgedSword[1] = false; }
@@ -516,7 +516,7 @@ public class FightManager : MonoBehaviour {
 
                 #region Class 1 [Scout]
                 case 1://class Scout
-                    if (sm.SwipeRight && playerEnergy >= ClassSkill[0].energyCost && SkillText[0].text == "Ready" && isDodging == false) { //nie mo¿na atakowaæ podczas uniku
+                    if (sm.SwipeRight && playerEnergy >= ClassSkill[0].energyCost && SkillText[0].text == "Ready" && isDodging == false) { //nie można atakować podczas uniku
                         skillAnimation.GetComponent<Animator>().Play("DaggerRight"); //Dagger right
                         AttackEnemy(0);
                     }
@@ -573,7 +573,7 @@ public class FightManager : MonoBehaviour {
                         skillAnimation.GetComponent<Animator>().Play("Timebend");
                         for (int index = 0; index < 3; index++) {
                             SkillCD[3] += SkillCD[index];
-                            SkillCD[index] = 0; //wyr?wnajmy cooldowns
+                            SkillCD[index] = 0; //wyrównajmy cooldowns
                         }
                         if (betterTimebend) { if (SkillCD[3] > 8) { enemyTimer += 2; } }
                     }
@@ -632,8 +632,8 @@ public class FightManager : MonoBehaviour {
             }
             if (a <= 0)
                 a = 1;
-            if (Info.Hero == 1 && a < 2) a = 2; //Skauty nie atakuj¹ poni¿ej dwóch dmg.
-            if (Info.Hero == 1 && a < 3) { if (isSmoking) a = 3; } //Skauty w dymie nie atakuj¹ poni¿ej 3 dmg.
+            if (Info.Hero == 1 && a < 2) a = 2; //Skauty nie atakują poniżej dwóch dmg.
+            if (Info.Hero == 1 && a < 3) { if (isSmoking) a = 3; } //Skauty w dymie nie atakują poniżej 3 dmg.
             //phantom dodge charge
             if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null && en.power == "phantom" && phantomDodge == true) {//2 hity
                 phantomDodge = false;
@@ -853,7 +853,7 @@ public class FightManager : MonoBehaviour {
         if (Info.hardmode == true) {
             gold = Mathf.RoundToInt(0.75f*gold);
         }
-        #region Relic Power Modiffiers //przed ustawieniem wartoœci
+        #region Relic Power Modiffiers //przed ustawieniem wartości
         if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Bag of Gold") != null) { Info.playerGold += 4; popText.text += "+ 4 gold.[Bag of Gold]" + "\n"; }
         if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Sacrifice Stone") != null && healthLostThisFight != 0) { Info.playerGold += healthLostThisFight; popText.text += "+ " + healthLostThisFight + " gold.[Sacrifice Stone]" + "\n"; }
         if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Soul Grasper") != null) { playerEnergyMax += 2; popText.text += "+ 2 maxEN. [Soul Grasper]" + "\n"; }

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /*
-  saveloader.cs <- save to file and load file 
-  globvars.cs   <- contains actual save data
+  SaveLoad.cs <- save to file and load file
+  Info.cs     <- contains actual save data
  */
 
 public static class Info

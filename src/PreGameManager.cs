@@ -303,13 +303,13 @@ public class PreGameManager : MonoBehaviour
 
         Info.playerRelics.Clear();
 
-        Info.lvlUpgrades[0] = 2;    //hp
-        Info.lvlUpgrades[1] = 1;    //en
-        Info.lvlUpgrades[2] = 0;    //enrate
-        Info.lvlUpgrades[3] = 20;    //dmg
-        Info.lvlUpgrades[4] = 3;    //cd
-        Info.lvlUpgrades[5] = 0;    //dmg %
-        Info.lvlUpgrades[6] = 0;    //block
+        Info.lvlUpgrades[0] = 2;    //blocking
+        Info.lvlUpgrades[1] = 1;    //shield bash delay
+        Info.lvlUpgrades[2] = 0;    //better dodge
+        Info.lvlUpgrades[3] = 20;    //smoke (tenths)
+        Info.lvlUpgrades[4] = 3;    //explosion max
+        Info.lvlUpgrades[5] = 0;    //better barrier
+        Info.lvlUpgrades[6] = 0;    //better timebend
 
         // Erases the hero's slot, so the previous run can no longer be continued.
         SaveLoad.DeleteData(Hero);

@@ -292,7 +292,7 @@ public class EventManager : MonoBehaviour {
 	void MonkHealsYou () {
 		anime.Play ("MonkLight");
 		AudioManager.Instance.PlayOnce ("playerHeal");
-		fm.playerHealthMax = Mathf.RoundToInt ((float) fm.playerHealthMax * 0.9f);
+		fm.playerHealthMax = Mathf.RoundToInt (fm.playerHealthMax * 0.9f);
 		fm.playerHealth = fm.playerHealthMax;
 		LoadLeave ();
 	}
@@ -324,7 +324,7 @@ public class EventManager : MonoBehaviour {
 	}
 	//What can you get for 20% of your max hp?
 	void TheDeal () {
-		fm.playerHealthMax = Mathf.CeilToInt ((float) fm.playerHealthMax * 0.8f);
+		fm.playerHealthMax = Mathf.CeilToInt (fm.playerHealthMax * 0.8f);
 		RandomRelic ();
 		shopm.AddRelicToFM (tempRelic);
 		descriptionText.text = "I hope you like it. No refunds. [You obtained " + tempRelic.name + " [" + tempRelic.description + "]]";
@@ -450,10 +450,10 @@ public class EventManager : MonoBehaviour {
 		r = Random.Range (0, 3);
 		if (fm.ClassSkill[r].damage != 0) {
 			fm.ClassSkill[r].damage += 1;
-			descriptionText.text += "+ 1 damage on " + fm.ClassSkill[r].name + string.Empty;
+			descriptionText.text += "+ 1 damage on " + fm.ClassSkill[r].name;
 		} else if (fm.ClassSkill[r].cooldown >= 2f && fm.ClassSkill[r].name != "Timebend") {
 			fm.ClassSkill[r].cooldown -= 1;
-			descriptionText.text += "- 1s of cooldown on " + fm.ClassSkill[r].name + string.Empty;
+			descriptionText.text += "- 1s of cooldown on " + fm.ClassSkill[r].name;
 		}
 		LoadLeave ();
 	}
@@ -492,8 +492,8 @@ public class EventManager : MonoBehaviour {
 				fm.ClassSkill[i].cooldown = 0;
 			}
 		}
-		fm.playerHealthMax = Mathf.RoundToInt ((float) fm.playerHealthMax * 0.8f);
-		fm.playerEnergyMax = Mathf.RoundToInt ((float) fm.playerEnergyMax * 0.8f);
+		fm.playerHealthMax = Mathf.RoundToInt (fm.playerHealthMax * 0.8f);
+		fm.playerEnergyMax = Mathf.RoundToInt (fm.playerEnergyMax * 0.8f);
 		descriptionText.text = "You have mastered the art of fighting.";
 		LoadLeave ();
 	}
@@ -505,13 +505,13 @@ public class EventManager : MonoBehaviour {
 		LoadLeave ();
 	}
 	void SacrificeEnergy () {
-		fm.playerEnergyMax = Mathf.RoundToInt ((float) fm.playerEnergyMax * 0.66f);
+		fm.playerEnergyMax = Mathf.RoundToInt (fm.playerEnergyMax * 0.66f);
 		fm.energyPerCycle += 1;
 		descriptionText.text = "[You feel new energy surging through your body]";
 		LoadLeave ();
 	}
 	void SacrificeHealth () {
-		fm.playerHealthMax = Mathf.RoundToInt ((float) fm.playerHealthMax * 0.9f);
+		fm.playerHealthMax = Mathf.RoundToInt (fm.playerHealthMax * 0.9f);
 		fm.playerHealth += Mathf.RoundToInt ((float) fm.playerHealthMax / 2);
 		HealPlayer ();
 		descriptionText.text = "[You feel like a snake throwing away his old skin]";
@@ -572,7 +572,7 @@ public class EventManager : MonoBehaviour {
 	void RefreshPlayerTexts () {
 		if (fm.playerHealth <= 0) {
 			if (shopm.playerRelicList.SingleOrDefault (relic => relic.name == "Ankh") != null) {
-				fm.playerHealth = Mathf.RoundToInt ((float) (fm.playerHealthMax / 2));
+				fm.playerHealth = Mathf.RoundToInt (fm.playerHealthMax / 2);
 				Relic ankh = shopm.playerRelicList.SingleOrDefault (relic => relic.name == "Ankh");
 				shopm.playerRelicList.Remove (ankh);
 				descriptionText.text += "Ankh used itself saving your life!";

@@ -154,21 +154,21 @@ public class FightManager : MonoBehaviour {
         alertText.text = "";
 
         //dla gostka z ośmiornicami
-        if(tentacleCounter < 2 && ((Enemy)en).name !="Octogod") {
+        if(tentacleCounter < 2 && en.name !="Octogod") {
             ResetAll();
             SetPlayer();
         }
 
-        if((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Mask") != null) {
+        if(shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Mask") != null) {
             theMaskSkill = UnityEngine.Random.Range(0, 4);
             TimerText.text = enemyInterval.ToString();
         }
-        if((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
+        if(shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
             enemyHealthText.text = "Life: " + enemyHealth;
             enemyDamageText.text = "Damage: " + enemyDamage;
             TimerText.text = enemyInterval.ToString();
         }
-        if((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Donation Box") != null) {
+        if(shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Donation Box") != null) {
             if(Info.playerGold>=100) { donationDamage = 1; }
             donationCooldown = 0.1f*Mathf.FloorToInt(Info.playerGold / 20);
             if(donationCooldown > 0.5f) { donationCooldown = 0.5f; }
@@ -177,10 +177,10 @@ public class FightManager : MonoBehaviour {
             donationCooldown = 0f;
         }
         enemyTimer = enemyInterval;
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Time Bender") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Time Bender") != null) {
             enemyInterval += 0.5f;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Stop Sign") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Stop Sign") != null) {
             enemyTimer += 2f;
         }
         smoke.GetComponent<ParticleSystem>().Stop();
@@ -208,8 +208,8 @@ public class FightManager : MonoBehaviour {
                 TimerText.text = "!!!";
                 TimerText.color = Color.red;
             }
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null
-                || (Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Mask") != null) {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null
+                || shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Mask") != null) {
                 TimerText.text = enemyTimer.ToString("F1");
             }
             //Attack if time is 0
@@ -282,7 +282,7 @@ public class FightManager : MonoBehaviour {
             if (isBlocking && ClassSkill[x].name == "Shield Up") { SkillText[x].text = "Blocking"; }
         } else {
             SkillText[x].text = SkillCD[x].ToString("F1");
-            if((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Mask") != null) {
+            if(shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Mask") != null) {
                 if(theMaskSkill == x) { SkillText[x].text = "???"; }
             }
         }
@@ -297,7 +297,7 @@ public class FightManager : MonoBehaviour {
             if (isDodging) {
                 if (betterDodge) { Alert("Dodged! [+" + ClassSkill[3].energyCost + "EN]", Color.white); playerEnergy += ClassSkill[3].energyCost; } else { Alert("Dodged!", Color.white); }
                 playerEnergyText.text = playerEnergy.ToString();
-            } else if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Nullifier") != null && nullified == false) {
+            } else if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Nullifier") != null && nullified == false) {
                 nullified = true;
                 Alert("Damage nullified", Color.magenta);
             } else {
@@ -313,23 +313,23 @@ public class FightManager : MonoBehaviour {
                     case 2:
                         if (isBarrierUp) {
                             if (!betterBarrier) {
-                                playerEnergy -= (Mathf.CeilToInt((float)enemyDamage / 2f));
+                                playerEnergy -= (Mathf.CeilToInt(enemyDamage / 2f));
                                 playerEnergyText.text = playerEnergy.ToString();
-                                EnemyAttackAttack(Mathf.FloorToInt((float)enemyDamage / 2f), 2);
-                            } else { EnemyAttackAttack(Mathf.FloorToInt((float)enemyDamage / 2f), 2); }
+                                EnemyAttackAttack(Mathf.FloorToInt(enemyDamage / 2f), 2);
+                            } else { EnemyAttackAttack(Mathf.FloorToInt(enemyDamage / 2f), 2); }
                         } else { EnemyAttackAttack(enemyDamage, 0); }
                         break;
                 }
                 if (playerHealth <= 0) {
-                    if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Ankh") != null){
+                    if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Ankh") != null){
                         GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_ANKH_USED");
                         Alert("Ankh Used!", Color.yellow);
                         playerHealth = Mathf.RoundToInt(playerHealthMax / 2);
-                        Relic a = (Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Ankh");
+                        Relic a = shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Ankh");
                         shopm.playerRelicList.Remove(a);
                         popText.text += "- Lost Ankh [Revived]." + "\n";
                     }else {
-                        Info.deathCause = "Killed by " + ((Enemy)en).name;
+                        Info.deathCause = "Killed by " + en.name;
                         Info.gameResult = 0;
                         isFighting = false;
                         GameObject.Find("Canvas").GetComponent<Animator>().Play("Death");
@@ -340,9 +340,9 @@ public class FightManager : MonoBehaviour {
                 playerHealthText.text = playerHealth.ToString();
             }
             enemyTimer = enemyInterval;
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || eT == "MiniBoss" || eT == "Boss") {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || eT == "MiniBoss" || eT == "Boss") {
                 #region special enemy timers
-                if (en.power == "doubleAttack" && !doubleattack || ((Enemy)en).name == "Frost Troll" && !doubleattack) {
+                if (en.power == "doubleAttack" && !doubleattack || en.name == "Frost Troll" && !doubleattack) {
                     enemyTimer = 0.5f; //ustaw krótki czas
                     doubleattack = !doubleattack; //i odwróc wartość
                 } else { doubleattack = !doubleattack; }
@@ -354,19 +354,19 @@ public class FightManager : MonoBehaviour {
     public void EnemyAttackAttack(int dmg, int reduced = 0) {
 
         #region Relic Power Module //przed użyciem dmg
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Double Edged Sword") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Double Edged Sword") != null) {
             if (!doubleEdgedSword[0]) { doubleEdgedSword[0] = true; Alert("Enraged![You]", Color.red); }
             if (doubleEdgedSword[1]) { dmg *= 2; doubleEdgedSword[1] = false; }
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Blue LED Diode") != null && blueDiodeCounter > 0) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Blue LED Diode") != null && blueDiodeCounter > 0) {
             blueDiodeCounter--;
             Alert("Blue LED Diode " + blueDiodeCounter + " left.", Color.blue);
             dmg -= 2;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Heavy Tunic") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Heavy Tunic") != null) {
             dmg -= 1;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Purple Cloak") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Purple Cloak") != null) {
             dmg -= 1;
         }
         if (dmg < 1) dmg = 1;
@@ -385,9 +385,9 @@ public class FightManager : MonoBehaviour {
 
         #region Post Pain Energy and Abilities
         //reflect damage
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Purple Cloak") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Purple Cloak") != null) {
             enemyHealth--;
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Light Bulb") != null) {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Light Bulb") != null) {
                 playerEnergy += 1;
                 playerEnergyText.text = playerEnergy.ToString();
             }
@@ -396,19 +396,19 @@ public class FightManager : MonoBehaviour {
         }
 
         //enemy Skills
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || eT== "MiniBoss" || eT == "Boss") {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || eT== "MiniBoss" || eT == "Boss") {
             if (en.power == "energysteal") { playerEnergy -= dmg; playerEnergyText.text = playerEnergy.ToString(); }
             if (en.power == "speeding up" && enemyInterval > 1) { enemyInterval -= 0.25f; }
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Peg") == null && en.power == "lifesteal") { enemyHealth += dmg; RefreshEnemyHealthText(); }
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Peg") == null && en.power == "lifesteal") { enemyHealth += dmg; RefreshEnemyHealthText(); }
             if (en.power == "armor up" && enemyArmor < 3) { enemyArmor++; RefreshEnemyArmorText(); }
         }
 
         #region For special enemies
-        if (((Enemy)en).name == "Darkness") {
+        if (en.name == "Darkness") {
             if (enemyDamage < 12) { enemyDamage++; RefreshEnemyDamageText(); }
             if (enemyInterval > 2) { enemyInterval -= 0.2f; }
         }
-        if (((Enemy)en).name == "Guardian") {
+        if (en.name == "Guardian") {
             playerEnergy -= dmg / 2;
             playerEnergyText.text = playerEnergy.ToString();
             enemyHealth += dmg / 2; RefreshEnemyHealthText();
@@ -425,20 +425,20 @@ public class FightManager : MonoBehaviour {
             }
         }
         if (eT == "MiniBoss") {
-            if (((Enemy)en).name == "Frost Troll") {
+            if (en.name == "Frost Troll") {
                 if (enemyInterval > 3)
                     enemyInterval -= 0.1f;
                 else if (enemyDamage < 5) {
                     enemyDamage++; RefreshEnemyDamageText();
                 }
             }
-            if (((Enemy)en).name == "The Dark Lord" && en.health * 0.66f > enemyHealth) {
+            if (en.name == "The Dark Lord" && en.health * 0.66f > enemyHealth) {
                 playerEnergy -= dmg;
                 playerEnergyText.text = playerEnergy.ToString();
                 if (en.health * 0.33f > enemyHealth) { if (enemyInterval > 3) { enemyInterval -= 0.25f; } }
                 if (en.health * 0.33f > enemyHealth) { if (enemyDamage < 5) { enemyDamage += 1; } }
             }
-            if (((Enemy)en).name == "Steel Golem") {
+            if (en.name == "Steel Golem") {
                 if (enemyInterval > 2) { enemyInterval -= 0.25f; }
                 if (enemyDamage < 4) { enemyDamage += 1; RefreshEnemyDamageText(); }
             }
@@ -453,12 +453,12 @@ public class FightManager : MonoBehaviour {
         AudioManager.Instance.PlayOnce("playerHurt");
 
         //Energy shenanigans
-        if((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Transformer") != null) {
+        if(shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Transformer") != null) {
             playerEnergy += dmg;
             playerEnergyText.text = playerEnergy.ToString();
         }
         //Crimson ring
-        if((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Crimson Ring") != null) {
+        if(shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Crimson Ring") != null) {
             crimsonRingCounter++;
             if(crimsonRingCounter == 4) {
                 Alert("Crimson Ring Ready", Color.red);
@@ -612,17 +612,17 @@ public class FightManager : MonoBehaviour {
                 a -= 1;
             }
 
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Shining Needle") != null && enemyArmor > 0) {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Shining Needle") != null && enemyArmor > 0) {
                 a++;
             }
             if (!firstAttackFired) {
-                if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Glass Shard") != null) {
+                if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Glass Shard") != null) {
                     a += 3;
                     Alert("Glass Shard used." + "[+3 DMG]", Color.white);
                 }
             }
             if (!firstAttackFired) {
-                if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Necklace of Rage") != null) {
+                if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Necklace of Rage") != null) {
                     int b = (playerHealthMax - playerHealth)/8;
                     if(b > 0) {
                         a += b;
@@ -635,51 +635,51 @@ public class FightManager : MonoBehaviour {
             if (Info.Hero == 1 && a < 2) a = 2; //Skauty nie atakują poniżej dwóch dmg.
             if (Info.Hero == 1 && a < 3) { if (isSmoking) a = 3; } //Skauty w dymie nie atakują poniżej 3 dmg.
             //phantom dodge charge
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null && en.power == "phantom" && phantomDodge == true) {//2 hity
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null && en.power == "phantom" && phantomDodge == true) {//2 hity
                 phantomDodge = false;
                 SpawnDamage("Miss!", Color.white);
             } else {//after hit
                 phantomDodge = true;
                 enemyHealth -= a;
                 SpawnDamage(a.ToString(), Color.red);
-                if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Double Edged Sword") != null) {
+                if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Double Edged Sword") != null) {
                     doubleEdgedSword[0] = false;
                     if (doubleEdgedSword[1] == false) {
                         doubleEdgedSword[1] = true;
                         Alert("Enraged![Enemy]", Color.red);
                     }
                 }
-                if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Red LED Diode") != null && firstAttackFired == false) {
+                if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Red LED Diode") != null && firstAttackFired == false) {
                     if (playerHealth + (Mathf.CeilToInt(a / 2f)) > playerHealthMax) playerHealth = playerHealthMax; else playerHealth += Mathf.CeilToInt(a / 2f);
                     Alert("Red LED Diode used." + "[+" + Mathf.CeilToInt(a / 2f) + "HP]", Color.red);
                     playerHealthText.text = playerHealth.ToString();
                 }
                 if (crimsonRingCounter >= 4) {
-                    if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Crimson Ring") != null) {
+                    if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Crimson Ring") != null) {
                         if (a > 4) a = 4;
                         if (playerHealth + a > playerHealthMax) { Alert("Crimson Ring Used![+" + (playerHealthMax - playerHealth) + "HP]", Color.red); playerHealth = playerHealthMax; } else { playerHealth += a; Alert("Crimson Ring Used![+" + a + "HP]", Color.red); }
                         crimsonRingCounter = 0;
                         playerHealthText.text = playerHealth.ToString();
                     }
                 }
-                if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Light Bulb") != null) {
+                if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Light Bulb") != null) {
                     playerEnergy += 1;
                     playerEnergyText.text = playerEnergy.ToString();
                 }
                 firstAttackFired = true;
-                if (((Enemy)en).name == "The Dark Lord") {
-                    enemyTimer -= (float)a * 0.1f;
+                if (en.name == "The Dark Lord") {
+                    enemyTimer -= a * 0.1f;
                 }
             }
             RefreshEnemyHealthText();
             IsDead();
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
             enemyHealthText.text = "Life: " + enemyHealth;
         }
         // the battery charge check
         if (theBatteryStacks[s] < 10) {
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Battery") != null) {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "The Battery") != null) {
                 theBatteryStacks[s] += 1;
                 if (theBatteryStacks[s] == 5) Alert("[The Battery] " + ClassSkill[s].name + " 5 stacks!", Color.yellow);
                 if (theBatteryStacks[s] == 10) Alert("[The Battery] " + ClassSkill[s].name + " max stacks!", Color.green);
@@ -689,10 +689,10 @@ public class FightManager : MonoBehaviour {
 
     void SetPlayerCooldown(int s) {
         SkillCD[s] = ClassSkill[s].cooldown - ((float)theBatteryStacks[s] / 10) - donationCooldown; //the battery + damage modifier
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Heavy Tunic") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Heavy Tunic") != null) {
             SkillCD[s] += .5f;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Hourglass") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Hourglass") != null) {
             SkillCD[s] = SkillCD[s] * 0.9f;
         }
         if (ClassSkill[s].name == "Explosion") {
@@ -722,7 +722,7 @@ public class FightManager : MonoBehaviour {
 
     public void EnemyDied() { //unikalna dla animatora
         //Relics powerModule Important.
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Blue LED Diode") != null && blueDiodeCounter > 0) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Blue LED Diode") != null && blueDiodeCounter > 0) {
             GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BLUE_DIODE");
            }
         //ACHIEVEMENT ONE HP 
@@ -747,7 +747,7 @@ public class FightManager : MonoBehaviour {
             if (eT == "Boss") {
                 GameObject.Find("Main Camera").GetComponent<Camera>().backgroundColor = new Color32(242, 242, 242, 255);
                 Info.gameResult = 1;
-                if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Tooth") != null) { GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BOSS_WITH_TOOTH"); }
+                if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Tooth") != null) { GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BOSS_WITH_TOOTH"); }
                 GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BOSS_DEFEATED");
                 Info.score[0] = Info.playerGold; Info.score[1] = playerHealth; Info.score[2] = playerHealthMax; Info.score[3] = playerEnergyMax; Info.score[4] = Info.playerKarma;
                 SaveLoad.DeleteData(Info.Hero);
@@ -791,7 +791,7 @@ public class FightManager : MonoBehaviour {
                 break;
             case "MiniBoss":
                 Info.eventsFired[17] = false;
-                switch (((Enemy)en).name) {
+                switch (en.name) {
                     case "Frost Troll": GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_FROST_TROLL"); break;
                     case "The Dark Lord": GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_DARK_LORD"); break;
                     case "Steel Golem": GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_STEEL_GOLEM"); break;
@@ -854,13 +854,13 @@ public class FightManager : MonoBehaviour {
             gold = Mathf.RoundToInt(0.75f*gold);
         }
         #region Relic Power Modiffiers //przed ustawieniem wartości
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Bag of Gold") != null) { Info.playerGold += 4; popText.text += "+ 4 gold.[Bag of Gold]" + "\n"; }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Sacrifice Stone") != null && healthLostThisFight != 0) { Info.playerGold += healthLostThisFight; popText.text += "+ " + healthLostThisFight + " gold.[Sacrifice Stone]" + "\n"; }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Soul Grasper") != null) { playerEnergyMax += 2; popText.text += "+ 2 maxEN. [Soul Grasper]" + "\n"; }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Silver Amulet") != null) { if (playerHealth + 2 <= playerHealthMax) { playerHealth += 2; popText.text += "+ 2 HP. [Silver Amulet]" + "\n"; } else if (playerHealth + 1 <= playerHealthMax) { playerHealth += 1; popText.text += "+ 1 HP. [Silver Amulet]" + "\n"; } }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Silver Ring") != null) { if (playerHealth + 1 <= playerHealthMax) { playerHealth += 1; popText.text += "+ 1 HP. [Silver Ring]" + "\n"; } }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Green LED Diode") != null && healthLostThisFight / 6 != 0) { playerHealth += healthLostThisFight / 6; popText.text += "+ " + healthLostThisFight / 6 + " HP. [Green LED Diode]" + "\n"; }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Four-Leaf Clover") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Bag of Gold") != null) { Info.playerGold += 4; popText.text += "+ 4 gold.[Bag of Gold]" + "\n"; }
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Sacrifice Stone") != null && healthLostThisFight != 0) { Info.playerGold += healthLostThisFight; popText.text += "+ " + healthLostThisFight + " gold.[Sacrifice Stone]" + "\n"; }
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Soul Grasper") != null) { playerEnergyMax += 2; popText.text += "+ 2 maxEN. [Soul Grasper]" + "\n"; }
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Silver Amulet") != null) { if (playerHealth + 2 <= playerHealthMax) { playerHealth += 2; popText.text += "+ 2 HP. [Silver Amulet]" + "\n"; } else if (playerHealth + 1 <= playerHealthMax) { playerHealth += 1; popText.text += "+ 1 HP. [Silver Amulet]" + "\n"; } }
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Silver Ring") != null) { if (playerHealth + 1 <= playerHealthMax) { playerHealth += 1; popText.text += "+ 1 HP. [Silver Ring]" + "\n"; } }
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Green LED Diode") != null && healthLostThisFight / 6 != 0) { playerHealth += healthLostThisFight / 6; popText.text += "+ " + healthLostThisFight / 6 + " HP. [Green LED Diode]" + "\n"; }
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Four-Leaf Clover") != null) {
             if (eT == "Common" || eT == "Unique") {
                 if (UnityEngine.Random.value < 0.5f) {
                     gold *= 2;
@@ -871,7 +871,7 @@ public class FightManager : MonoBehaviour {
         #endregion
         //Setting values gold and exp
         if (gold > 0) {
-            if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Portable Bloodbag") != null) {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Portable Bloodbag") != null) {
                 gold /= 2;
                 if (playerHealth + gold > playerHealthMax) {
                     if (playerHealthMax - playerHealth > 0) { popText.text += "+ " + (playerHealthMax - playerHealth) + " health." + "[P. Bloodbag]" + "\n"; }
@@ -893,10 +893,10 @@ public class FightManager : MonoBehaviour {
 
     void SetPlayer() {
         playerEnergy = playerEnergyMax;
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Stabilizator") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Stabilizator") != null) {
             playerEnergy = playerEnergyMax + (playerHealthMax - playerHealth);
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Yellow LED Diode") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Yellow LED Diode") != null) {
             playerEnergy += 30;
         }
         if (playerEnergy > playerEnergyMax)
@@ -941,12 +941,12 @@ public class FightManager : MonoBehaviour {
         en = gameObject.GetComponent<RandomEnemy>().GetEnemy(eT);
         um.LoadFightUI();
         GameObject.Find("EnemyImage").GetComponent<Image>().enabled = true;
-        enemyName.text = ((Enemy)en).name;
-        if (((Enemy)en).name == "Tentacle") {
+        enemyName.text = en.name;
+        if (en.name == "Tentacle") {
             tentacleCounter++;
-            enemyName.text = ((Enemy)en).name + " " + tentacleCounter;
+            enemyName.text = en.name + " " + tentacleCounter;
         }
-        if (((Enemy)en).name == "Octogod") { tentacleCounter = 0; }
+        if (en.name == "Octogod") { tentacleCounter = 0; }
         enemyImg.GetComponent<Image>().sprite = en.img;
         enemyInterval = en.interval;
         if (eT == "MiniBoss" || eT == "Boss") {
@@ -958,14 +958,14 @@ public class FightManager : MonoBehaviour {
         enemyDamage = en.damage;
         enemyArmor = en.armor;
         enemySkill = en.power;
-        enemySkillText.text = enemySkill.ToString();
+        enemySkillText.text = enemySkill;
         enemyHealthText.text = "Life: Full";
         enemyHealthText.color = Color.green;
         RefreshEnemyDamageText();
         RefreshEnemyArmorText();
         TimerText.text = "Be ready";
         TimerText.color = Color.white;
-        if (((Enemy)en).name == "Darkness") {
+        if (en.name == "Darkness") {
             GameObject.Find("Ground").GetComponent<Image>().enabled = false;
             GameObject.Find("Background").GetComponent<Image>().enabled = false;
         }
@@ -982,7 +982,7 @@ public class FightManager : MonoBehaviour {
             enemyHealthText.text = "Life: Low";
             enemyHealthText.color = Color.red;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
             enemyHealthText.text = "Life: " + enemyHealth;
         }
     }
@@ -997,7 +997,7 @@ public class FightManager : MonoBehaviour {
             enemyDamageText.text = "High dmg!";
             enemyDamageText.color = Color.red;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
             enemyDamageText.text = "Damage: " + enemyDamage;
         }
     }
@@ -1008,7 +1008,7 @@ public class FightManager : MonoBehaviour {
             case 2: enemyArmorText.text = "Medium armor"; enemyArmorText.color = Color.yellow; break;
             case 3: enemyArmorText.text = "Heavy armor!"; enemyArmorText.color = Color.red; break;
         }
-        if ((Relic)shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Robotic Eye") != null) {
             enemyArmorText.text = "Armor: " + enemyArmor;
         }
     }

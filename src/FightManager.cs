@@ -142,9 +142,9 @@ public class FightManager : MonoBehaviour {
     }
     #endregion
 
-    string eT;
+    string currentEnemyType;
     public void StartFight(string enemyType) {
-        eT = enemyType;
+        currentEnemyType = enemyType;
         AudioManager.Instance.ChangeMusic("menu");
 
         popText.text = "";
@@ -340,7 +340,7 @@ public class FightManager : MonoBehaviour {
                 playerHealthText.text = playerHealth.ToString();
             }
             enemyTimer = enemyInterval;
-            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || eT == "MiniBoss" || eT == "Boss") {
+            if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || currentEnemyType == "MiniBoss" || currentEnemyType == "Boss") {
                 #region special enemy timers
                 if (en.power == "doubleAttack" && !doubleattack || en.name == "Frost Troll" && !doubleattack) {
                     enemyTimer = 0.5f; //ustaw krótki czas
@@ -396,7 +396,7 @@ public class FightManager : MonoBehaviour {
         }
 
         //enemy Skills
-        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || eT== "MiniBoss" || eT == "Boss") {
+        if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Small Glass Bell") == null || currentEnemyType== "MiniBoss" || currentEnemyType == "Boss") {
             if (en.power == "energysteal") { playerEnergy -= dmg; playerEnergyText.text = playerEnergy.ToString(); }
             if (en.power == "speeding up" && enemyInterval > 1) { enemyInterval -= 0.25f; }
             if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Peg") == null && en.power == "lifesteal") { enemyHealth += dmg; RefreshEnemyHealthText(); }
@@ -424,7 +424,7 @@ public class FightManager : MonoBehaviour {
                 Alert("Guardian delayed your skills by 1s!", Color.gray);
             }
         }
-        if (eT == "MiniBoss") {
+        if (currentEnemyType == "MiniBoss") {
             if (en.name == "Frost Troll") {
                 if (enemyInterval > 3)
                     enemyInterval -= 0.1f;
@@ -744,7 +744,7 @@ public class FightManager : MonoBehaviour {
         isBlocking = isDodging = isSmoking = isBarrierUp = false;
 
         if (tentacleCounter == 0) {
-            if (eT == "Boss") {
+            if (currentEnemyType == "Boss") {
                 GameObject.Find("Main Camera").GetComponent<Camera>().backgroundColor = new Color32(242, 242, 242, 255);
                 Info.gameResult = 1;
                 if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Tooth") != null) { GooglePlayManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_BOSS_WITH_TOOTH"); }
@@ -772,7 +772,7 @@ public class FightManager : MonoBehaviour {
         mm.popClose.SetActive(true);
         popUpUI.SetActive(true);
 
-        switch (eT) {
+        switch (currentEnemyType) {
             case "Common":
                 gold = UnityEngine.Random.Range(10, 17);
                 exp = 1;
@@ -861,7 +861,7 @@ public class FightManager : MonoBehaviour {
         if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Silver Ring") != null) { if (playerHealth + 1 <= playerHealthMax) { playerHealth += 1; popText.text += "+ 1 HP. [Silver Ring]" + "\n"; } }
         if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Green LED Diode") != null && healthLostThisFight / 6 != 0) { playerHealth += healthLostThisFight / 6; popText.text += "+ " + healthLostThisFight / 6 + " HP. [Green LED Diode]" + "\n"; }
         if (shopm.playerRelicList.SingleOrDefault(relic => relic.name == "Four-Leaf Clover") != null) {
-            if (eT == "Common" || eT == "Unique") {
+            if (currentEnemyType == "Common" || currentEnemyType == "Unique") {
                 if (UnityEngine.Random.value < 0.5f) {
                     gold *= 2;
                     popText.text += "[Four-LC doubled gold from loot!]." + "\n";
@@ -938,7 +938,7 @@ public class FightManager : MonoBehaviour {
     }
 
     void PrepareEnemy() {
-        en = gameObject.GetComponent<RandomEnemy>().GetEnemy(eT);
+        en = gameObject.GetComponent<RandomEnemy>().GetEnemy(currentEnemyType);
         um.LoadFightUI();
         GameObject.Find("EnemyImage").GetComponent<Image>().enabled = true;
         enemyName.text = en.name;
@@ -949,7 +949,7 @@ public class FightManager : MonoBehaviour {
         if (en.name == "Octogod") { tentacleCounter = 0; }
         enemyImg.GetComponent<Image>().sprite = en.img;
         enemyInterval = en.interval;
-        if (eT == "MiniBoss" || eT == "Boss") {
+        if (currentEnemyType == "MiniBoss" || currentEnemyType == "Boss") {
             enemyHealth = Mathf.RoundToInt(en.health * (1 - 0.03f * Info.playerKarma));
             enemyInterval += (0.1f * Info.playerKarma);
         } else {

@@ -69,7 +69,7 @@ public class MapManager : MonoBehaviour
     public void options()
     {
         saveButton.SetActive(true);
-        var cLN = Map[Info.depth+1].GetLength(0);
+        var nextRowLength = Map[Info.depth+1].GetLength(0);
 
         if (Info.depth == Map.GetLength(0) - 2)
         {
@@ -77,7 +77,7 @@ public class MapManager : MonoBehaviour
 
         }
 
-        else if (cLN > Map[Info.depth].GetLength(0))
+        else if (nextRowLength > Map[Info.depth].GetLength(0))
         {
             RightSide.SetActive(true);
             LeftSide.SetActive(true);

@@ -274,11 +274,10 @@ public class PreGameManager : MonoBehaviour
         Info.enPerCycle = 4;
         Info.Hero = Hero;
 
-        int zero = 0;
-        Info.playerGold = zero;
+        Info.playerGold = 0;
 
-        Info.playerPosition = zero;
-        Info.depth = zero;
+        Info.playerPosition = 0;
+        Info.depth = 0;
 
         Info.playerLevel = 1;
         Info.playerRank = "Rank: Novice";
